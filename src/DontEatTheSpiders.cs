@@ -1,7 +1,6 @@
 using BatflyStorage;
 using BepInEx;
 using EighthFoodPoints;
-using RWCustom;
 using System;
 using System.Linq;
 using System.Security.Permissions;

@@ -23,7 +23,7 @@ namespace DontEatTheSpiders
         }
         private static void EighthPoint(Player self)
         {
-            EighthFoodPoints.AddEighthFoodPoint(self);
+            EighthFoodPoints.EighthFoodPoints.AddEighthFoodPoint(self);
         }
         public static void AddSixteenthFood(Player self, float count)
         {
