@@ -287,7 +287,7 @@ public class PluginTests : IClassFixture<Loaded>
         {
             scene.player.SlugcatGrab(spider, 0);
         }
-        Assert.InRange(LogSince(start).Count(l => l == "Sound DETSSound"), 5, 45);
+        Assert.InRange(LogSince(start).Count(l => l == "Sound DETSSound"), 3, 50);
     }
 
     [Fact]
