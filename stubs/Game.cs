@@ -8,21 +8,6 @@ using System.Linq;
 using MoreSlugcats;
 using UnityEngine;
 
-internal static class Hooks
-{
-    /// <summary>
-    /// Wraps the game's own body in each attached hook, the last attached outermost.
-    /// </summary>
-    public static T Chain<T, H>(H hooks, T body, Func<H, T, T> wrap) where H : Delegate
-    {
-        foreach (H hook in hooks?.GetInvocationList() ?? new Delegate[0])
-        {
-            body = wrap(hook, body);
-        }
-        return body;
-    }
-}
-
 /// <summary>
 /// Base of the game's extensible enums; their values are static instances compared by reference.
 /// </summary>

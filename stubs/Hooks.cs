@@ -1,6 +1,24 @@
 // Stand-in for the game's generated method hooks: for each hooked method, the delegate of the
 // game's own body (orig_), the delegate of a hook (hook_, getting orig first) and the field that
-// hooks are attached to with +=. The game's methods run their bodies through these.
+// hooks are attached to with +=. The game's methods run their bodies through these, chained by
+// Hooks.Chain.
+using System;
+
+internal static class Hooks
+{
+    /// <summary>
+    /// Wraps the game's own body in each attached hook, the last attached outermost.
+    /// </summary>
+    public static T Chain<T, H>(H hooks, T body, Func<H, T, T> wrap) where H : Delegate
+    {
+        foreach (H hook in hooks?.GetInvocationList() ?? new Delegate[0])
+        {
+            body = wrap(hook, body);
+        }
+        return body;
+    }
+}
+
 namespace On
 {
     public static class RainWorld
