@@ -28,15 +28,15 @@ namespace DontEatTheSpiders
         }
 
         /// <summary>
-        /// Hooks are attached on every mod init call, while the sound and game reference are set
-        /// only the first time.
+        /// Hooks, settings and crafting are set up, and the sound and game reference set, only on
+        /// the first mod init call.
         /// </summary>
         private static void Init(On.RainWorld.orig_OnModsInit orig, RainWorld self)
         {
             orig(self);
-            OnEnable();
             if (!initiated)
             {
+                OnEnable();
                 initiated = true;
                 rainWorld = self;
                 DETSSound = new SoundID("DETSSound", true);

@@ -10,7 +10,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Loads the plug-in once, as the loader and the game do: hooks chain on every mod init.
+/// Loads the plug-in once, as the loader and the game do.
 /// </summary>
 public class Loaded
 {
@@ -106,6 +106,14 @@ public class PluginTests : IClassFixture<Loaded>
         Assert.Contains("DETS found eighth pips", Debug.log);
         Assert.Single(ExtEnum.registered, e => e is SoundID && e.ToString() == "DETSSound");
         Assert.True(GourmandCombos.critsLibrary.ContainsKey(CreatureTemplate.Type.Spider));
+
+        DETSConfig options = DontEatTheSpiders.DontEatTheSpiders.options;
+        loaded.rainWorld.OnModsInit();
+        Assert.Same(options, DontEatTheSpiders.DontEatTheSpiders.options);
+        Assert.Equal(5, GourmandCombos.craftingGrid_CritterObjects.GetLength(0));
+        Scene scene = new();
+        scene.Eat(CreatureTemplate.Type.Spider);
+        Assert.Equal(1, scene.Quarters);
     }
 
     [Fact]
