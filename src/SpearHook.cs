@@ -9,16 +9,16 @@ namespace DontEatTheSpiders
 
         public static void HitSomethingWithoutStopping(On.Spear.orig_HitSomethingWithoutStopping orig, Spear self, PhysicalObject obj, BodyChunk chunk, PhysicalObject.Appendage appendage)
         {
-            if ((obj is EdibleSpider || obj is EdibleLeech))
+            if (obj is EdibleSpider || obj is EdibleLeech)
             {
-                bool bol2 = false;
+                bool dead = false;
                 if (obj is Creature)
                 {
-                    bol2 = (obj as Creature).dead;
+                    dead = (obj as Creature).dead;
                 }
                 // A living creature struck by a needle that can feed adds its slider value
                 // straight to the thrower, with no fly scaling.
-                if (!bol2 && self.Spear_NeedleCanFeed())
+                if (!dead && self.Spear_NeedleCanFeed())
                 {
                     if (self.room.game.IsStorySession)
                     {
