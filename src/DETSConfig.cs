@@ -42,7 +42,7 @@ namespace DontEatTheSpiders
         private void Add(UIelement element)
         {
             elements.Add(element);
-            Tabs[0]._AddItem((UIelement)element);
+            Tabs[0]._AddItem(element);
         }
 
         public void AddCritter(CreatureTemplate.Type crit)
