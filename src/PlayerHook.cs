@@ -45,13 +45,13 @@ namespace DontEatTheSpiders
                 }
                 else
                 {
-                    float spiderValue = DETSConfig.configurables[(edible as Creature).abstractCreature.creatureTemplate.type].Value;
+                    float critValue = DETSConfig.configurables[(edible as Creature).abstractCreature.creatureTemplate.type].Value;
                     // A temporary fly is realized to read what a fly feeds this slugcat, then
                     // scaled by the slider: a 4-sixteenth fly at value 1 gives 4 sixteenths, a
                     // quarter pip.
                     AbstractCreature fakeEdible = new(self.room.world, StaticWorld.GetCreatureTemplate(CreatureTemplate.Type.Fly), null, new WorldCoordinate(self.room.abstractRoom.index, 0, 0, 0), new EntityID());
                     fakeEdible.Realize();
-                        SixteenthFood.AddSixteenthFood(self, SlugcatStats.NourishmentOfObjectEaten(self.slugcatStats.name, fakeEdible.realizedCreature as IPlayerEdible) * spiderValue);
+                        SixteenthFood.AddSixteenthFood(self, SlugcatStats.NourishmentOfObjectEaten(self.slugcatStats.name, fakeEdible.realizedCreature as IPlayerEdible) * critValue);
                     fakeEdible.Destroy();
                 }
             }
